@@ -425,6 +425,8 @@ public class PlayScript : MonoBehaviour {
                 break;
         }
         CheckTouch();
+        Checkray();
+        CheckMouse();
     }
 
     private void CheckTouch()
