@@ -85,9 +85,9 @@ namespace UnityEngine
         public static float time { get; internal set; }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
-    public enum SystemLanguage { Chinese, English, Unknown }
+    public enum SystemLanguage { Chinese, English }
 
     public static class Application
     {

@@ -32,7 +32,7 @@ namespace UnityEngine
         public Color textColor;
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter }
+    public enum TextAnchor { UpperCenter }
 
     public class Texture2D : Object
     {

@@ -4,13 +4,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public enum KeyCode { None = 0, Escape = 27, PageUp = 280, PageDown = 281 }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
@@ -44,7 +43,6 @@ namespace UnityEngine
         {
             fingers = points.Select((p, i) => new Touch
             {
-                fingerId = i,
                 position = p,
                 phase = i >= fingers.Length || fingers[i].phase == TouchPhase.Ended ? TouchPhase.Began
                     : (Vector3)fingers[i].position == p ? TouchPhase.Stationary : TouchPhase.Moved,

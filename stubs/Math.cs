@@ -13,7 +13,6 @@ namespace UnityEngine
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public override string ToString() => $"({x:F1}, {y:F1})";
     }
 
     public struct Vector3
@@ -52,7 +51,6 @@ namespace UnityEngine
         // As in Unity, vectors closer than 1e-5 are equal.
         public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     public struct Vector4
@@ -166,6 +164,6 @@ namespace UnityEngine
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
 
         /// <summary>Includes the maximum.</summary>
-        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
+        public static float Range(float min, float max) => min + random.Next(0x1000001) / (float)0x1000000 * (max - min);
     }
 }
