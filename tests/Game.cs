@@ -39,7 +39,7 @@ public abstract class Game
     protected static string At(GameObject o)
     {
         var p = Camera.main.WorldToScreenPoint(o.transform.position);
-        return p.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + p.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        return System.FormattableString.Invariant($"{p.x} {p.y}");
     }
 
     // The board: tiles are named "MJ:index:x:y:layer" and wear their face as art.
