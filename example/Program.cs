@@ -42,11 +42,13 @@ public static class Program
                 for (int i = (int)Math.Round(float.Parse(w[1], CultureInfo.InvariantCulture) * 60); i > 0; i--) Engine.Frame();
                 break;
             case "press":
-                var buttons = Engine.Objects.SelectMany(o => o.GetComponents<MonoBehaviour>())
-                    .Select(b => (b, m: b.GetType().GetMethod("OnButton" + w[1]))).Where(x => x.m != null).ToList();
-                if (buttons.Count == 0) output.WriteLine("no button " + w[1]);
-                foreach (var (b, m) in buttons) m.Invoke(b, null);
-                Engine.Frame();
+                Engine.Frame(() =>
+                {
+                    var buttons = Engine.Objects.SelectMany(o => o.GetComponents<MonoBehaviour>())
+                        .Select(b => (b, m: b.GetType().GetMethod("OnButton" + w[1]))).Where(x => x.m != null).ToList();
+                    if (buttons.Count == 0) output.WriteLine("no button " + w[1]);
+                    foreach (var (b, m) in buttons) m.Invoke(b, null);
+                });
                 break;
             case "tap":
                 Input.SetTouches(At(1));

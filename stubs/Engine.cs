@@ -35,8 +35,9 @@ namespace UnityEngine
             Awaken();
         }
 
-        /// <summary>One frame, in Unity's order: Awake, Start, Update, OnGUI, destroys, then a pending LoadLevel.</summary>
-        public static void Frame()
+        /// <summary>One frame, in Unity's order: Awake, Start, Update, OnGUI, destroys, then a pending LoadLevel.
+        /// The host's UI clicks run after Start, as Unity's event system sends them.</summary>
+        public static void Frame(Action clicks = null)
         {
             Time.time += Time.deltaTime;
             Awaken();
@@ -45,6 +46,7 @@ namespace UnityEngine
                 b.started = true;
                 b.Call("Start");
             }
+            clicks?.Invoke();
             foreach (var b in Behaviours()) b.Call("Update");
             GUI.drawn.Clear();
             foreach (var b in Behaviours()) b.Call("OnGUI");

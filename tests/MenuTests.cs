@@ -21,7 +21,9 @@ public class MenuTests : Game
     [InlineData("Random", "LevelRandom", 2, 0)]
     public void MenuButtonsOpenTheirModes(string button, string scene, int mode, int theme)
     {
-        Run("load Menu", "press " + button);
+        Engine.Open("Main");
+        Engine.Frame();
+        Run("press " + button);
         Assert.Equal(scene, Application.loadedLevelName);
         Assert.Equal(mode, MenuScript.SelModernMode);
         Assert.Equal(theme, MenuScript.SelThemes);
