@@ -55,9 +55,7 @@ namespace UnityEngine
         internal void Call(string method)
         {
             var m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
-            if (m == null) return;
-            try { m.Invoke(this, null); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Throw(e.InnerException); }
+            m?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
         }
     }
 
@@ -112,8 +110,7 @@ namespace UnityEngine
                     .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == 1);
                 if (m == null) continue;
                 received = true;
-                try { m.Invoke(c, new[] { Convert.ChangeType(value, m.GetParameters()[0].ParameterType) }); }
-                catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Throw(e.InnerException); }
+                m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, new[] { Convert.ChangeType(value, m.GetParameters()[0].ParameterType) }, null);
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.Log("SendMessage " + methodName + " has no receiver!");
