@@ -59,7 +59,8 @@ public class FinalProc : MonoBehaviour
             {
                 Vector3 translate = new Vector3(0, -10f, 0);
                 translate *= Time.deltaTime;      // フレーム合わせ
-                resobj[0].transform.Translate(translate);
+                // In world space: the banner may carry CreateFinalTime's rotation.
+                resobj[0].transform.position += translate;
             }
         }
 

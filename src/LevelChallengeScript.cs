@@ -357,10 +357,7 @@ public class LevelChallengeScript : MonoBehaviour {
                     {
                         KeyPressTime = 0.0f;
                         KeyPressFlag = false;
-                        // The position always comes from touch 0, not from the touch that began.
-                        // With two fingers, the second finger's press is tested at the first
-                        // finger's spot.
-                        Vector2 fingerPos = Input.GetTouch(0).position;
+                        Vector2 fingerPos = token.position;
                         TouchOneProc(fingerPos);
                     }
                 }
@@ -728,7 +725,7 @@ public class LevelChallengeScript : MonoBehaviour {
             childNum2Obj[rex, rey].transform.localScale = scale;
             childNum2Obj[rex, rey].transform.position = pos2;
             tmp = new Vector4(0, 0, 0, 0);
-            tmp = childNum1Obj[rex, rey].GetComponent<Renderer>().material.color;
+            tmp = childNum2Obj[rex, rey].GetComponent<Renderer>().material.color;
             tmp.w = wa;
             childNum2Obj[rex, rey].GetComponent<Renderer>().material.color = tmp;
         }
@@ -810,6 +807,7 @@ public class LevelChallengeScript : MonoBehaviour {
         tmp = new Vector4(0, 0, 0, 0);
         tmp = MenuLeftObj.GetComponent<Renderer>().material.color;
         tmp.w = 0.7f;
+        MenuLeftObj.GetComponent<Renderer>().material.color = tmp;
 
 
         y = CalePosY(-0.5f);
@@ -824,6 +822,7 @@ public class LevelChallengeScript : MonoBehaviour {
         tmp = new Vector4(0, 0, 0, 0);
         tmp = MenuRightObj.GetComponent<Renderer>().material.color;
         tmp.w = 0.7f;
+        MenuRightObj.GetComponent<Renderer>().material.color = tmp;
 
         y = CalePosY(-0.5f);
         y = y - FrameHeight * 0.75f;
@@ -835,6 +834,7 @@ public class LevelChallengeScript : MonoBehaviour {
         tmp = new Vector4(0, 0, 0, 0);
         tmp = MenuHomeObj.GetComponent<Renderer>().material.color;
         tmp.w = 0.7f;
+        MenuHomeObj.GetComponent<Renderer>().material.color = tmp;
     }
 
 

@@ -304,23 +304,25 @@ public class MakeCube : MonoBehaviour {
                 int i;
                 i = MaskCanbeSelect();
                 // Exactly one free tile cannot form a pair, so CaleZAmount moves it to an open
-                // cell on layer 0 and it slides there using MoveRandom's timers.
+                // cell on layer 0 and it slides there using MoveRandom's timers; the free tiles
+                // are then marked again for the pair check.
                 if (i == 1) {  // 自動找到一個可用
                     i = CaleZAmount();
                     MoveSpeed = 3.0f;
                     MoveTime = 1.25f;
                     BusyTime = 0.5f;
-                } else {        // 找不到可用判定一次
-                    // Zero or several free tiles: if none of them form a pair, a reshuffle is
-                    // scheduled 1.5 s later and any visible hint is cut short.
-                    i = CheckAllEnPair();
-                    if (i == 0) {
-                        if (ShowHintTime > 0.1f) {
-                            ShowHintTime = 0.1f;
-                        }
-                        RepTime = 1.50f;
-                        BusyTime = 2.0f;
+                    MaskCanbeSelect();
+                }
+                // 找不到可用判定一次
+                // If no free tiles form a pair, a reshuffle is scheduled 1.5 s later and any
+                // visible hint is cut short.
+                i = CheckAllEnPair();
+                if (i == 0) {
+                    if (ShowHintTime > 0.1f) {
+                        ShowHintTime = 0.1f;
                     }
+                    RepTime = 1.50f;
+                    BusyTime = 2.0f;
                 }
             }
         }
@@ -609,6 +611,7 @@ public class MakeCube : MonoBehaviour {
                 if (inputStr.Length > 0 && inputStr[0] == 'z') break;
             }
         } while (inputStrt0 != null);
+        sr.Close();
     }
 
     /// <summary>
@@ -1530,9 +1533,8 @@ public class MakeCube : MonoBehaviour {
 
     /// <summary>
     /// Moves the tile at the last free position found (SelectOneOnly) to the first empty layer-0
-    /// cell among the first 20 neighbour offsets of `xy`, inside columns and rows 1 and up. The
-    /// tile moves from the first layer where one exists; if no offset is open, nothing moves.
-    /// Always returns 1.
+    /// cell among the first 20 neighbour offsets of `xy`, inside columns and rows 1 and up. Only
+    /// that tile moves; if no offset is open, nothing moves. Always returns 1.
     /// </summary>
     private int CaleZAmount() {	
         int i,j,k;
@@ -1545,7 +1547,7 @@ public class MakeCube : MonoBehaviour {
                                  {-3,  0 }, { -3, 0 }, { 3, 0 }};
         i = 0;
         for (k = 0; k < DefMaxZ; k++) {
-            if (childCubeObjIdx[SelectOneOnlyX, SelectOneOnlyY, k] <= 0) continue;
+            if (k != SelectOneOnlyZ) continue;
             for (j = 0; j < 20; j++) {
                 int dj, dk;
                 dj = xy[j, 0];
@@ -1736,7 +1738,7 @@ public class MakeCube : MonoBehaviour {
     bool CheckNeiCanbeSelect1(int rex, int rey, int rez) {
         bool flow;
         flow = CheckSelTwo(rex + 1, rey, rez, 0);                       // rex + 1
-        if (flow == true && childCubeObjType[rex + 1, rey, rez] == childCubeObjType[rex, rey, rez]) {
+        if (flow == true && childCubeObjIdx[rex + 1, rey, rez] > 0 && childCubeObjType[rex + 1, rey, rez] == childCubeObjType[rex, rey, rez]) {
             enPairHitX1 = rex;
             enPairHitY1 = rey;
             enPairHitZ1 = rez;
@@ -1746,7 +1748,7 @@ public class MakeCube : MonoBehaviour {
             return true;
         }
         flow = CheckSelTwo(rex - 1, rey, rez, 0);                       // rex - 1
-        if (flow == true && childCubeObjType[rex - 1, rey, rez] == childCubeObjType[rex, rey, rez]) {
+        if (flow == true && childCubeObjIdx[rex - 1, rey, rez] > 0 && childCubeObjType[rex - 1, rey, rez] == childCubeObjType[rex, rey, rez]) {
             enPairHitX1 = rex;
             enPairHitY1 = rey;
             enPairHitZ1 = rez;

@@ -114,13 +114,19 @@ public class PlayTests : Game
     [Fact]
     public void AfterAPairALoneFreeTileMovesToAnOpenCell()
     {
-        ChallengeUntil(0, () => Face(Cell(4, 2, 0)) == Face(Cell(5, 2, 0)));
+        ChallengeUntil(0, () => Face(Cell(4, 2, 0)) == Face(Cell(5, 2, 0)) && Face(Cell(2, 2, 1)) != Face(Cell(2, 2, 2)));
+        var top = Cell(2, 2, 2);
+        var others = new[] { Cell(1, 2, 0), Cell(2, 2, 0), Cell(2, 2, 1) };
         Pick(Cell(4, 2, 0));
         Pick(Cell(5, 2, 0));
-        // Only the top of the tower is free: the stack comes down beside it, onto layer 0.
-        Run("wait 1.5");
-        Assert.Equal(4, Tiles.Length);
-        Assert.All(Tiles, t => Assert.EndsWith(":0", t.name));
+        // Only the top of the tower is free: it alone comes down beside the tower, onto layer 0,
+        // and frees the tile below it, of another face, so no pair is left.
+        Run("wait 1.3");
+        Assert.Same(top, Cell(3, 2, 0));
+        Assert.Equal(others, new[] { Cell(1, 2, 0), Cell(2, 2, 0), Cell(2, 2, 1) });
+        Assert.StartsWith("Level:1  Tiles:4(0)", Top);
+        Run("wait 2");
+        Assert.StartsWith("Level:1  Tiles:4(1)", Top);
     }
 
     [Fact]
@@ -184,6 +190,10 @@ public class PlayTests : Game
         Assert.Equal(1, PlayerPrefs.GetInt("RunMaxLevelB"));
         Assert.InRange(PlayerPrefs.GetFloat("RecordTimeB_0"), 5, 30);
         Assert.Equal(1, PlayerPrefs.GetInt("RecordCountB_0"));
+        // A game-over banner after the final time drops to y 0 although it carries its rotation.
+        GameObject.Find("Scripts").SendMessage("CreateGameOver", string.Empty, SendMessageOptions.DontRequireReceiver);
+        Run("wait 1");
+        Assert.Equal(0, Objects("text_gameover").Single().transform.position.y);
         Run("press Play", "wait 2.5");
         Assert.StartsWith("Level:2  Tiles:10", Top);
         Run("press Home", "wait 0.2");
