@@ -88,12 +88,9 @@ public class FinalProc : MonoBehaviour
 
     void CreateFinalTime(string str)
     {
-        int i, j;
         float fx = 0.0f;
         float fy = 0.0f;
         float sx, sy, fw;
-        Vector3 pos;
-        string sPrefabName;
 
         fx = Camera.main.transform.position.x;
         fy = Camera.main.transform.position.y;

@@ -343,7 +343,6 @@ public class MakeCube : MonoBehaviour {
         int idx1;
         int idx2;
         int temp;
-        int uj;
         int[] ScatterData = new int[42];
 
         ChooseFlowerFlag = false;
@@ -445,7 +444,6 @@ public class MakeCube : MonoBehaviour {
         int idx1;
         int idx2;
         int temp;
-        int uj;
         int[] ScatterData = new int[35];
 
         for (i = 0; i < 34; i++) {
@@ -517,7 +515,6 @@ public class MakeCube : MonoBehaviour {
         int idx1;
         int idx2;
         int temp;
-        int uj;
         int[] ScatterData = new int[44];
 
         // 有花
@@ -554,7 +551,6 @@ public class MakeCube : MonoBehaviour {
         int idx1;
         int idx2;
         int temp;
-        int uj;
         int[] ScatterData = new int[44];
 
         for (i = 0; i < 42; i++) {
@@ -1117,7 +1113,6 @@ public class MakeCube : MonoBehaviour {
         int i;
         Vector3 pos;
         Vector3 pos1;
-        float tdist;
 
         for (i = 0; i < 10; i++) {
             if (childPreRemovedCubeIdx[i] <= 0) break;
@@ -1147,10 +1142,8 @@ public class MakeCube : MonoBehaviour {
     /// Phase 1 slides the tile 1.8 units outward, away from x = 0, over 0.5 s.
     /// </summary>
     private void StartupRemovedCube2(int count) {
-        int i;
         Vector3 pos;
         Vector3 pos1;
-        float tdist;
 
         pos = childCubeObj[childPreRemovedCubeIdx[count]].transform.position;
         pos1 = pos;
@@ -1266,7 +1259,7 @@ public class MakeCube : MonoBehaviour {
 
         // Center Pos
 
-        int cfz, cfy, cfx, DefCheckx, tempx;
+        int cfx, DefCheckx, tempx;
         int loc = 0;
         for (k = 0; k < DefMaxZ; k++) {
             for (j = 1; j < DefMaxY; j++) {
@@ -1335,15 +1328,12 @@ public class MakeCube : MonoBehaviour {
     /// shown.
     /// </summary>
     private void CreateMaskCube() {
-        int i;
         float ppzx;
         float ppyx;
         float ppzz;
         Vector3 pos;
 
-        int uj, uk;
 
-        int bound = 0;
         ppzx = CaleLocPointX(0, 0, 0);
         ppyx = CaleLocPointY(0);
         ppzz = CaleLocPointZ(0);
@@ -1366,7 +1356,6 @@ public class MakeCube : MonoBehaviour {
         childCubeMask1.name = "MJMask1";
         childCubeMask1.SetActive(false);
 
-        string lloc;
     }
 
     private void ShowMaskCube0(Vector3 pos) {
@@ -1488,7 +1477,7 @@ public class MakeCube : MonoBehaviour {
         MoveTime -= Time.deltaTime;
 
         int i = 0;
-        int rex, rey, rez, rei;
+        int rex, rey, rez;
         for (rez = 0; rez < DefMaxZ; rez++) {
             for (rey = 0; rey < DefMaxY; rey++) {
                 for (rex = 0; rex < DefMaxX; rex++) {
@@ -1537,7 +1526,7 @@ public class MakeCube : MonoBehaviour {
     /// that tile moves; if no offset is open, nothing moves. Always returns 1.
     /// </summary>
     private int CaleZAmount() {	
-        int i,j,k;
+        int j,k;
         float ppzx;
         float ppyx;
         float ppzz;
@@ -1545,7 +1534,6 @@ public class MakeCube : MonoBehaviour {
         int[,] xy = new int[,] { { 0, 0 }, { 1, 0 }, { -1, 0 }, { 0, 1 }, { 0, -1 }, { 2, 0 }, { -2, 0 }, { 0, 2 }, { 0, -2 }, 
                                  { 1,  1 }, {-1,  1 }, { -1, 1 }, { -1,-1 }, { 2, 2 }, { -2, 2 }, { -2, 2 }, { -2, -2 }, { 3, 0 },
                                  {-3,  0 }, { -3, 0 }, { 3, 0 }};
-        i = 0;
         for (k = 0; k < DefMaxZ; k++) {
             if (k != SelectOneOnlyZ) continue;
             for (j = 0; j < 20; j++) {
@@ -1599,7 +1587,6 @@ public class MakeCube : MonoBehaviour {
         float ppyx;
         float ppzz;
         Object obj;
-        int bound = 0;
         i = 0;
         // '@' cells use the half-step offset, the same rule CreateCube applies.
         if (childCubeObjLoc[enPairHitX1, enPairHitY1, enPairHitZ1] == 64) i = 1;
@@ -1826,7 +1813,6 @@ public class MakeCube : MonoBehaviour {
     /// are marked paired and recorded as the hint pair.
     /// </summary>
     bool CheckGropEnPair(int selx, int sely, int selz) {        // 同一種是否有連結
-        int counts = 0;
         int rex, rey, rez;
         for (rez = 0; rez < DefMaxZ; rez++) {
             for (rey = 1; rey < DefMaxY; rey++) {
@@ -1897,7 +1883,6 @@ public class MakeCube : MonoBehaviour {
     /// the same type removes both tiles. A pick of a different type becomes the new first pick.
     /// </summary>
     void SeledObject(string str) {
-        int i;
 
         GameObject seledGameObj = GameObject.Find(str);
         Vector3 seledpos = seledGameObj.transform.position;
