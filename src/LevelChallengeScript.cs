@@ -133,10 +133,10 @@ public class LevelChallengeScript : MonoBehaviour {
         SelPageMax = (DefMaxLevelB + 20-1) / 20;
         Debug.Log("DefMaxLevelB =" + DefMaxLevelB);
 
-        DevScale = (float)Screen.width/ 1280f;
+        DevScale = Screen.width/ 1280f;
         // The second assignment wins, so every size below scales against a 720-pixel-wide
         // reference. A 1080-wide screen gives DevScale 1.5 and a 50 * 1.5 = 75 font.
-        DevScale = (float)Screen.width / 720f;
+        DevScale = Screen.width / 720f;
 
         Scale *= DevScale;
 		Scale2 *= DevScale;

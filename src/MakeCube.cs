@@ -1199,9 +1199,9 @@ public class MakeCube : MonoBehaviour {
         rex--;
 
         if ((DefMaxX & 1) == 0) {
-            locx = ((float)rex - (float)(DefMaxX / 2) + 1) * MasterStepX;
+            locx = (rex - DefMaxX / 2 + 1) * MasterStepX;
         } else {
-            locx = ((float)rex - (float)(DefMaxX / 2) + 0.5f) * MasterStepX;
+            locx = (rex - DefMaxX / 2 + 0.5f) * MasterStepX;
         }
         if (check != 0) {
             locx -= 0.5f * MasterStepX;
@@ -1214,8 +1214,7 @@ public class MakeCube : MonoBehaviour {
     private float CaleLocPointY(int rey) {
         float locx;
         rey--;
-        float ry = (float)rey;
-        locx = (ry - (float)DefMaxY / 2 + (0.8f)) * MasterStepY;
+        locx = (rey - (float)DefMaxY / 2 + 0.8f) * MasterStepY;
 
         return locx;
     }
@@ -1226,8 +1225,7 @@ public class MakeCube : MonoBehaviour {
         float locx;
         rez--;
         rez--;
-        float rz = (float)rez;
-        locx = -rz * MasterStepZ;
+        locx = -rez * MasterStepZ;
 
         return locx;
     }
@@ -1428,8 +1426,8 @@ public class MakeCube : MonoBehaviour {
                 for (rex = 0; rex < DefMaxX; rex++) {
                     ren = childCubeObjIdx[rex, rey, rez];
                     if (ren <= 0) continue;
-                    childCubeObjIdx[rex, rey, rez] = (int)tabx[loc];
-                    childCubeObjType[rex, rey, rez] = (int)taby[loc];
+                    childCubeObjIdx[rex, rey, rez] = tabx[loc];
+                    childCubeObjType[rex, rey, rez] = taby[loc];
                     loc++;
                 }
             }

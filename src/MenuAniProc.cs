@@ -168,9 +168,9 @@ public class MenuAniProc : MonoBehaviour {
 		// Odd and even widths need different offsets so the stack stays centred on x. For
 		// DefMaxX=5 and rex=1 this gives (0-2+0.5)*0.27 = -0.405.
 		if((DefMaxX&0x00000001)==0){
-			rc=((float)(rex-(DefMaxX/2)+1.0f))*MasterStepX;
+			rc=(rex-(DefMaxX/2)+1.0f)*MasterStepX;
 		}else{
-			rc=((float)(rex-(DefMaxX/2)+0.5f))*MasterStepX;
+			rc=(rex-(DefMaxX/2)+0.5f)*MasterStepX;
 		}
 		if(check!=0){
 			// '@' tiles shift half a step left, off the column grid.
@@ -182,7 +182,7 @@ public class MenuAniProc : MonoBehaviour {
 	float CaleLocPointY(int rey){
 		float rc;
 		rey--;
-		rc=(float)(rey-(DefMaxY/2)+0.7f)*MasterStepY;	//Gp 1
+		rc=(rey-(DefMaxY/2)+0.7f)*MasterStepY;	//Gp 1
 		return(rc);
 	}
 	
@@ -190,7 +190,7 @@ public class MenuAniProc : MonoBehaviour {
 		float rc;
 		rez--;
 		// Higher layers move toward negative z, which is toward the camera.
-		rc=-((float)rez)*MasterStepZ;
+		rc=-rez*MasterStepZ;
 		return(rc);
 	}
 	

@@ -88,10 +88,10 @@ public class MenuScript : MonoBehaviour {
 	}
 
 	void Start () {
-		DevScale=(float)Screen.width/1280.0f;
+		DevScale=Screen.width/1280.0f;
 		// Only this second assignment takes effect; all GUI sizes scale against a 720-pixel-wide
 		// screen.
-		DevScale=(float)Screen.width/720.0f;
+		DevScale=Screen.width/720.0f;
 		
 		Scale*=DevScale;
 		Scale2*=DevScale;

@@ -104,7 +104,7 @@ public class PlayScript : MonoBehaviour {
 
         // The scales are relative to a 720x1280 reference screen. For example, a 1080-wide screen
         // gives DevScale 1.5 and a 48 pt small font.
-        RateWH = (float)Screen.width / (float)Screen.height;
+        RateWH = (float)Screen.width / Screen.height;
         DevScale = (Screen.width) / 720f;
         DevVScale = (Screen.height) / 1280f;
 
