@@ -14,7 +14,7 @@ public class LevelChallengeScript : MonoBehaviour {
     private GameObject MenuLeftObj;
     private GameObject MenuRightObj;
     private GameObject MenuHomeObj;
-    private string Langauge;
+    private string Language;
     private GameObject MasManager;
     private GUIStyle gs_TopText = new GUIStyle();
     private GUIStyle gs99 = new GUIStyle();
@@ -203,8 +203,8 @@ public class LevelChallengeScript : MonoBehaviour {
 		MainPage = 0;
 
         StepCount = 0.1f;
-        Langauge = Application.systemLanguage.ToString();
-        Debug.Log("Lang = "+Langauge);
+        Language = Application.systemLanguage.ToString();
+        Debug.Log("Lang = "+Language);
 		MasManager = GameObject.Find ("Master");
         InternetExistFlag = MenuScript.InternetExistFlag;
         RankAccountEnable = PlayerPrefs.GetInt("RankAccountEnable");
@@ -608,8 +608,8 @@ public class LevelChallengeScript : MonoBehaviour {
         float y;
         int vid = BallID[rex, rey];
         
-        x = CalePosX(rex);
-        y = CalePosY(rey);
+        x = CalcPosX(rex);
+        y = CalcPosY(rey);
 
         if (childFrameObj[rex, rey] != null)
         {
@@ -795,7 +795,7 @@ public class LevelChallengeScript : MonoBehaviour {
 
         // Row -0.5 lies below the lowest tile row. The buttons sit a further 0.75 frame height
         // lower.
-        y = CalePosY(-0.5f);
+        y = CalcPosY(-0.5f);
         y = y - FrameHeight * 0.75f;
 
         x = -1.4f;
@@ -810,7 +810,7 @@ public class LevelChallengeScript : MonoBehaviour {
         MenuLeftObj.GetComponent<Renderer>().material.color = tmp;
 
 
-        y = CalePosY(-0.5f);
+        y = CalcPosY(-0.5f);
         y = y - FrameHeight * 0.75f;
 
         x = 1.4f;
@@ -824,7 +824,7 @@ public class LevelChallengeScript : MonoBehaviour {
         tmp.w = 0.7f;
         MenuRightObj.GetComponent<Renderer>().material.color = tmp;
 
-        y = CalePosY(-0.5f);
+        y = CalcPosY(-0.5f);
         y = y - FrameHeight * 0.75f;
 
         x = 0f;
@@ -840,8 +840,8 @@ public class LevelChallengeScript : MonoBehaviour {
 
 	void ShowAUseTime(int rex, int rey, int rep,int vid,bool flag){
 
-		float x = CalePosX(rex);
-		float y = CalePosY(rey);
+		float x = CalcPosX(rex);
+		float y = CalcPosY(rey);
 		int vvv;
 
 		if (childTimeObj[0,rex,rey] != null) { Destroy(childTimeObj[0,rex,rey]); }
@@ -897,8 +897,8 @@ public class LevelChallengeScript : MonoBehaviour {
 
     void ShowALock(int rex,int rey,bool flag){
 
-		float x = CalePosX(rex);
-		float y = CalePosY(rey);
+		float x = CalcPosX(rex);
+		float y = CalcPosY(rey);
 
 		if (childTimeObj[0,rex,rey] != null) { Destroy(childTimeObj[0,rex,rey]); }
 		if (childTimeObj[1,rex,rey] != null) { Destroy(childTimeObj[1,rex,rey]); }
@@ -921,7 +921,7 @@ public class LevelChallengeScript : MonoBehaviour {
         tmp.w = 0.45f;
         childTimeObj[0, rex, rey].GetComponent<Renderer>().material.color = tmp;
     }
-    float CalePosX(float x)
+    float CalcPosX(float x)
     {
         float ratX;
         float w = FrameWidth;
@@ -932,7 +932,7 @@ public class LevelChallengeScript : MonoBehaviour {
         ratX = ratX * w + w * 0.5f;
         return ratX;
     }
-    float CalePosY(float y)
+    float CalcPosY(float y)
     {
         float ratY;
         float h = FrameHeight;
@@ -960,8 +960,8 @@ public class LevelChallengeScript : MonoBehaviour {
                 // Tiles are tested before the buttons, so a tile overlapping a button takes the
                 // tap. Empty slots, with a value of 0 or less, are skipped.
                 if (BallID[rex, rey] <= 0) { continue; }
-                posx = CalePosX(rex);
-                posy = CalePosY(rey);
+                posx = CalcPosX(rex);
+                posy = CalcPosY(rey);
                 if (thx < posx - w) { continue; }
                 if (thx > posx + w) { continue; }
                 if (thy < posy - h) { continue; }

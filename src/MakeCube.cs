@@ -12,7 +12,7 @@ public class MakeCube : MonoBehaviour {
 
     /// <summary>
     /// Horizontal spacing of one full tile. A cell marked '@' sits half of this step to the left
-    /// (see CaleLocPointX).
+    /// (see CalcLocPointX).
     /// </summary>
     float MasterStepX = 0.26000002f;
     float MasterStepY = 0.36f;
@@ -138,7 +138,7 @@ public class MakeCube : MonoBehaviour {
     GameObject CubeManager;
 
     public Camera _camPlayer;
-    public static int enPairAmounmt;
+    public static int enPairAmount;
     int enPairSel1;
     int enPairSel2;
 
@@ -1194,7 +1194,7 @@ public class MakeCube : MonoBehaviour {
     /// 0.26 = -0.78. With an odd DefMaxX = 9: (0 - 4 + 0.5) × 0.26 = -0.91. A non-zero `check` ('@'
     /// cell) shifts the tile half a step further left.
     /// </summary>
-    private float CaleLocPointX(int rex, int rez, int check) {
+    private float CalcLocPointX(int rex, int rez, int check) {
         float locx;
         rex--;
 
@@ -1211,7 +1211,7 @@ public class MakeCube : MonoBehaviour {
     /// <summary>
     /// Example with DefMaxY = 6: row 1 gives (0 - 3 + 0.8) × 0.36 = -0.792.
     /// </summary>
-    private float CaleLocPointY(int rey) {
+    private float CalcLocPointY(int rey) {
         float locx;
         rey--;
         locx = (rey - (float)DefMaxY / 2 + 0.8f) * MasterStepY;
@@ -1221,7 +1221,7 @@ public class MakeCube : MonoBehaviour {
     /// <summary>
     /// Layer 0 is at +0.34, layer 2 at 0, and each higher layer is 0.17 further toward negative z.
     /// </summary>
-    private float CaleLocPointZ(int rez) {
+    private float CalcLocPointZ(int rez) {
         float locx;
         rez--;
         rez--;
@@ -1267,9 +1267,9 @@ public class MakeCube : MonoBehaviour {
                     if (childCubeObjLoc[i, j, k] == 64) DefCheckx = 1;
                     if (DefCheckx < 0) continue;
 
-                    ppzx = CaleLocPointX(i, k, DefCheckx);
-                    ppyx = CaleLocPointY(j);
-                    ppzz = CaleLocPointZ(k);
+                    ppzx = CalcLocPointX(i, k, DefCheckx);
+                    ppyx = CalcLocPointY(j);
+                    ppzz = CalcLocPointZ(k);
                     tempx = TabDefBuf[loc];
 
                     string strix = string.Empty;
@@ -1332,9 +1332,9 @@ public class MakeCube : MonoBehaviour {
         Vector3 pos;
 
 
-        ppzx = CaleLocPointX(0, 0, 0);
-        ppyx = CaleLocPointY(0);
-        ppzz = CaleLocPointZ(0);
+        ppzx = CalcLocPointX(0, 0, 0);
+        ppyx = CalcLocPointY(0);
+        ppzz = CalcLocPointZ(0);
         pos = new Vector3(ppzx, ppyx, ppzz);
         Object obj = null;
         obj = Resources.Load("MjBox/MjboxMask");
@@ -1344,9 +1344,9 @@ public class MakeCube : MonoBehaviour {
         quatAng.eulerAngles = new Vector3(0, 0, 0);
         childCubeMask0.name = "MJMask0";
         childCubeMask0.SetActive(false);
-        ppzx = CaleLocPointX(0, 0, 0);
-        ppyx = CaleLocPointY(0) ;
-        ppzz = CaleLocPointZ(0);
+        ppzx = CalcLocPointX(0, 0, 0);
+        ppyx = CalcLocPointY(0) ;
+        ppzz = CalcLocPointZ(0);
         pos = new Vector3(ppzx, ppyx, ppzz);
         quatAng.eulerAngles = new Vector3(0, 0, 0);
         childCubeMask1 = Instantiate(obj, pos, quatAng) as GameObject;
@@ -1445,9 +1445,9 @@ public class MakeCube : MonoBehaviour {
                     int kj = 0;
                     if (childCubeObjLoc[rex, rey, rez] == 64) kj = 1;
 
-                    loy = CaleLocPointX(rex, rez, kj);
-                    lox = CaleLocPointY(rey);
-                    loz = CaleLocPointZ(rez);
+                    loy = CalcLocPointX(rex, rez, kj);
+                    lox = CalcLocPointY(rey);
+                    loz = CalcLocPointZ(rez);
 
                     pos = new Vector3(loy, lox, loz);
                     // The current position becomes the start point, and the distance to the new
@@ -1487,9 +1487,9 @@ public class MakeCube : MonoBehaviour {
 
                     int kj = 0;
                     if (childCubeObjLoc[rex, rey, rez] == 64) kj = 1;
-                    loz = CaleLocPointX(rex, rez, kj);
-                    loy = CaleLocPointY(rey);
-                    lox = CaleLocPointZ(rez);
+                    loz = CalcLocPointX(rex, rez, kj);
+                    loy = CalcLocPointY(rey);
+                    lox = CalcLocPointZ(rez);
 
                     pos = new Vector3(loz, loy, lox);
 
@@ -1549,9 +1549,9 @@ public class MakeCube : MonoBehaviour {
                 // counted only once.
                 childCubeObjIdx[SelectOneOnlyX, SelectOneOnlyY, k] = -1;
 
-                ppzx = CaleLocPointX(dj, 0, 0);
-                ppyx = CaleLocPointY(dk);
-                ppzz = CaleLocPointZ(0);
+                ppzx = CalcLocPointX(dj, 0, 0);
+                ppyx = CalcLocPointY(dk);
+                ppzz = CalcLocPointZ(0);
 
                 pos = new Vector3(ppzx, ppyx, ppzz);
                 int tmp = childCubeObjIdx[dj, dk, 0];
@@ -1588,9 +1588,9 @@ public class MakeCube : MonoBehaviour {
         i = 0;
         // '@' cells use the half-step offset, the same rule CreateCube applies.
         if (childCubeObjLoc[enPairHitX1, enPairHitY1, enPairHitZ1] == 64) i = 1;
-        ppzx = CaleLocPointX(enPairHitX1, enPairHitZ1, i);
-        ppyx = CaleLocPointY(enPairHitY1);
-        ppzz = CaleLocPointZ(enPairHitZ1);
+        ppzx = CalcLocPointX(enPairHitX1, enPairHitZ1, i);
+        ppyx = CalcLocPointY(enPairHitY1);
+        ppzz = CalcLocPointZ(enPairHitZ1);
         pos = new Vector3(ppzx, ppyx, ppzz);
         obj = Resources.Load("MjBox/MjboxHint");
 
@@ -1601,9 +1601,9 @@ public class MakeCube : MonoBehaviour {
         if (childCubeHint1 != null) Destroy(childCubeHint1);
         i = 0;
         if (childCubeObjLoc[enPairHitX2, enPairHitY2, enPairHitZ2] == 64) i = 1;
-        ppzx = CaleLocPointX(enPairHitX2, enPairHitZ2, i);
-        ppyx = CaleLocPointY(enPairHitY2);
-        ppzz = CaleLocPointZ(enPairHitZ2);
+        ppzx = CalcLocPointX(enPairHitX2, enPairHitZ2, i);
+        ppyx = CalcLocPointY(enPairHitY2);
+        ppzz = CalcLocPointZ(enPairHitZ2);
         pos = new Vector3(ppzx, ppyx, ppzz);
         quatAng.eulerAngles = new Vector3(0, 180, 0);
         childCubeHint1 = Instantiate(obj, pos, quatAng) as GameObject;
@@ -1810,7 +1810,7 @@ public class MakeCube : MonoBehaviour {
     /// Finds another free, not-yet-paired tile of the same type anywhere on the board. Both tiles
     /// are marked paired and recorded as the hint pair.
     /// </summary>
-    bool CheckGropEnPair(int selx, int sely, int selz) {        // 同一種是否有連結
+    bool CheckGroupEnPair(int selx, int sely, int selz) {        // 同一種是否有連結
         int rex, rey, rez;
         for (rez = 0; rez < DefMaxZ; rez++) {
             for (rey = 1; rey < DefMaxY; rey++) {
@@ -1858,7 +1858,7 @@ public class MakeCube : MonoBehaviour {
                     if (childCubeObjEnChk[rex, rey, rez] == 0) continue;
                     if (childCubeObjTempB[rex, rey, rez] == 1) continue;
                     testcnt++;
-                    bool flow = CheckGropEnPair(rex, rey, rez);
+                    bool flow = CheckGroupEnPair(rex, rey, rez);
                     if (flow == true) {
                         counts++;
                     } else {                    // 創造連動條件
@@ -1871,7 +1871,7 @@ public class MakeCube : MonoBehaviour {
                 }
             }
         }
-        enPairAmounmt = counts;
+        enPairAmount = counts;
         return counts;
     }
 
@@ -1932,7 +1932,7 @@ public class MakeCube : MonoBehaviour {
                 childCubeObjType[TouchLocX0, TouchLocY0, TouchLocZ0] = -1;
                 childCubeObjType[TouchLocX1, TouchLocY1, TouchLocZ1] = -1;
                 if (CardAmount == 0) {
-                    enPairAmounmt = 0;
+                    enPairAmount = 0;
                     HideMaskCube0(0);
                     HideMaskCube1(0);
                     SeledCount = 0;

@@ -162,7 +162,7 @@ public class MenuAniProc : MonoBehaviour {
 		DefMaxZ=getMaxZ;
 	}
 	
-	float CaleLocPointX(int rex,int rez,int check){
+	float CalcLocPointX(int rex,int rez,int check){
 		float rc;
 		rex--;
 		// Odd and even widths need different offsets so the stack stays centred on x. For
@@ -179,14 +179,14 @@ public class MenuAniProc : MonoBehaviour {
 		return(rc);
 	}
 
-	float CaleLocPointY(int rey){
+	float CalcLocPointY(int rey){
 		float rc;
 		rey--;
 		rc=(rey-(DefMaxY/2)+0.7f)*MasterStepY;	//Gp 1
 		return(rc);
 	}
 	
-	float CaleLocPointZ(int rez){
+	float CalcLocPointZ(int rez){
 		float rc;
 		rez--;
 		// Higher layers move toward negative z, which is toward the camera.
@@ -214,9 +214,9 @@ public class MenuAniProc : MonoBehaviour {
 								Check=1;
 						if(Check<0)
 							continue;
-						locX=CaleLocPointX(x,z,Check);
-						locY=CaleLocPointY(y);
-						locZ=CaleLocPointZ(z);
+						locX=CalcLocPointX(x,z,Check);
+						locY=CalcLocPointY(y);
+						locZ=CalcLocPointZ(z);
 	
 						// Random.Range with ints excludes the max, so 0..33 covers all 34 tile
 						// names.

@@ -16,7 +16,7 @@ public class MenuScript : MonoBehaviour {
 	public Texture2D myGUI_PB_Home;
 	public Texture2D myGUI_Dialog_Help;
 	public Texture2D myGUI_Dialog_HelpZH;
-	private string Langauge;
+	private string Language;
 	
 	private GUIStyle gs_PB_Random=new GUIStyle();
 	private GUIStyle gs_PB_Challenge=new GUIStyle();
@@ -95,7 +95,7 @@ public class MenuScript : MonoBehaviour {
 		
 		Scale*=DevScale;
 		Scale2*=DevScale;
-		Langauge=StartScript.Langauge;
+		Language=StartScript.Language;
 		gs_PB_Random.normal.background=myGUI_PB_Random;
 		gs_PB_Challenge.normal.background=myGUI_PB_Challenge;
 		gs_PB_EasyStart.normal.background=myGUI_PB_EasyStart;
@@ -366,7 +366,7 @@ public class MenuScript : MonoBehaviour {
 			 
 			 // Only the exact string "Chinese" selects the Chinese image; any other value shows
 			 // English.
-			 if(Langauge=="Chinese"){
+			 if(Language=="Chinese"){
 				GUI.Button(new Rect((Screen.width*0.5f)-GuiTmpWidthHalf, (Screen.height*0.55f)-GuiTmpHeightHalf, GuiTmpWidth, GuiTmpHeight),string.Empty,gs_Dialog_HelpZH);
 			 }else{
 				GUI.Button(new Rect((Screen.width*0.5f)-GuiTmpWidthHalf, (Screen.height*0.55f)-GuiTmpHeightHalf, GuiTmpWidth, GuiTmpHeight),string.Empty,gs_Dialog_Help);

@@ -9,13 +9,13 @@ public class PlayScript : MonoBehaviour {
     private float dirX;
     private float score;
     private bool CollisionOcc;
-    private bool BeganPerssFlag;
+    private bool BeganPressFlag;
     Vector3 touchStart;  // screen space
     private float RateWH;
 
     private float DevScale = 1f;
     private float DevVScale = 1f;
-    private float CollbusyTimeTime;
+    private float CollBusyTime;
     private int SelMenuFunction;
     private float MasterStep = 3f;
     private float KeyBusyTime = 0.5f;
@@ -86,7 +86,7 @@ public class PlayScript : MonoBehaviour {
     private float TestValY;
     private float TestValX;
     private float TestFval;
-    private Text LebelText;
+    private Text LevelText;
     private Text HintText;
     private Text ReshuffleText;
     private GameObject FinalPanelObjects;
@@ -212,7 +212,7 @@ public class PlayScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        if (CollbusyTimeTime >= 0f) CollbusyTimeTime -= Time.deltaTime;
+        if (CollBusyTime >= 0f) CollBusyTime -= Time.deltaTime;
         CheckKeyboard();
 
         if (GameOverType == 0)
@@ -702,7 +702,7 @@ public class PlayScript : MonoBehaviour {
     {
         GameObject ob1;
         ob1 = GameObject.Find("GuiPanel/UpperPanel/Canvas/LebelText");
-        LebelText = ob1.GetComponent<Text>();
+        LevelText = ob1.GetComponent<Text>();
 
         ob1 = GameObject.Find("GuiPanel/UpperPanel/Canvas/PbHint/Text");
         HintText = ob1.GetComponent<Text>();
@@ -710,7 +710,7 @@ public class PlayScript : MonoBehaviour {
         ob1 = GameObject.Find("GuiPanel/UpperPanel/Canvas/PbReshuffle/Text");
         ReshuffleText = ob1.GetComponent<Text>();
 
-        LebelText.text = string.Empty;
+        LevelText.text = string.Empty;
         HintText.text = string.Empty;
         ReshuffleText.text = string.Empty;
         //---------------------------
@@ -831,14 +831,14 @@ public class PlayScript : MonoBehaviour {
 
         }
         if (SelModernMode == 0)
-            strlev = "Level:" + SelThemes1 + "-" + SelLevel1 + "  Tiles:" + MakeCube.CardAmount + "(" + MakeCube.enPairAmounmt + ")  Time:" + FinalTimeFormatted;
+            strlev = "Level:" + SelThemes1 + "-" + SelLevel1 + "  Tiles:" + MakeCube.CardAmount + "(" + MakeCube.enPairAmount + ")  Time:" + FinalTimeFormatted;
         else
-            strlev = "Level:" + SelLevel1 + "  Tiles:" + MakeCube.CardAmount + "(" + MakeCube.enPairAmounmt + ")  Time:" + FinalTimeFormatted;
+            strlev = "Level:" + SelLevel1 + "  Tiles:" + MakeCube.CardAmount + "(" + MakeCube.enPairAmount + ")  Time:" + FinalTimeFormatted;
 
         SetReshuffleTextValue();
         SetHintTextValue();
 
-        LebelText.text = strlev;
+        LevelText.text = strlev;
 
     }
 

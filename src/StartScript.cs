@@ -5,14 +5,14 @@ using UnityEngine;
 /// opens the menu. Ads are not part of this code; the flags stay plain fields.
 /// </summary>
 public class StartScript : MonoBehaviour {
-	public static string Langauge;
+	public static string Language;
 	public static bool BannerViewReloadFlag;
 	public static bool InterstitialReloadFlag;
 	public static bool InterstitialShowFlag;
 	public static bool BannerViewCloseFlag;
 
 	void Start () {
-		Langauge=Application.systemLanguage.ToString();
+		Language=Application.systemLanguage.ToString();
 		Application.LoadLevel("Menu");
 	}
 }

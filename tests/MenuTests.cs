@@ -10,7 +10,7 @@ public class MenuTests : Game
         Engine.Open("Main");
         Engine.Frame();
         Assert.Equal("Menu", Application.loadedLevelName);
-        Assert.Equal("English", StartScript.Langauge);
+        Assert.Equal("English", StartScript.Language);
     }
 
     [Theory]
