@@ -67,7 +67,7 @@ public class MakeCube : MonoBehaviour {
     /// 1 where the tile is already used in a counted pair, so each tile counts toward at most one
     /// pair.
     /// </summary>
-    int[, ,] childCubeObjTempB;
+    int[, ,] childCubeObjPaired;
     /// <summary>
     /// Removal-animation slots. A slot is free when its index is 0 or below. Only slots 0 to 9 are
     /// ever used.
@@ -160,7 +160,7 @@ public class MakeCube : MonoBehaviour {
         childCubeObjDistance = new float[20, 20, 12];
 
         childCubeObjEnChk    = new int[20, 20, 10];
-        childCubeObjTempB    = new int[20, 20, 10];
+        childCubeObjPaired   = new int[20, 20, 10];
 
         childPreRemovedCubeIdx        = new int[12]; 
         childPreRemovedCubeStep       = new int[12];
@@ -171,7 +171,7 @@ public class MakeCube : MonoBehaviour {
         // -1 keeps the end-of-level countdown idle until the last pair is removed.
         this.FinalDelayTime = -1;
         FinalFlag = false;
-        SeledCount = 0;
+        SelectedCount = 0;
 
     }
 
@@ -303,11 +303,11 @@ public class MakeCube : MonoBehaviour {
             if (MaskCanbeSelectTime <= 0.0f) {
                 int i;
                 i = MaskCanbeSelect();
-                // Exactly one free tile cannot form a pair, so CaleZAmount moves it to an open
-                // cell on layer 0 and it slides there using MoveRandom's timers; the free tiles
-                // are then marked again for the pair check.
+                // Exactly one free tile cannot form a pair, so MoveLoneTileToOpenCell moves it to
+                // an open cell on layer 0 and it slides there using MoveRandom's timers; the free
+                // tiles are then marked again for the pair check.
                 if (i == 1) {  // 自動找到一個可用
-                    i = CaleZAmount();
+                    i = MoveLoneTileToOpenCell();
                     MoveSpeed = 3.0f;
                     MoveTime = 1.25f;
                     BusyTime = 0.5f;
@@ -1212,22 +1212,22 @@ public class MakeCube : MonoBehaviour {
     /// Example with DefMaxY = 6: row 1 gives (0 - 3 + 0.8) × 0.36 = -0.792.
     /// </summary>
     private float CalcLocPointY(int rey) {
-        float locx;
+        float locy;
         rey--;
-        locx = (rey - (float)DefMaxY / 2 + 0.8f) * MasterStepY;
+        locy = (rey - (float)DefMaxY / 2 + 0.8f) * MasterStepY;
 
-        return locx;
+        return locy;
     }
     /// <summary>
     /// Layer 0 is at +0.34, layer 2 at 0, and each higher layer is 0.17 further toward negative z.
     /// </summary>
     private float CalcLocPointZ(int rez) {
-        float locx;
+        float locz;
         rez--;
         rez--;
-        locx = -rez * MasterStepZ;
+        locz = -rez * MasterStepZ;
 
-        return locx;
+        return locz;
     }
 
     /// <summary>
@@ -1239,9 +1239,9 @@ public class MakeCube : MonoBehaviour {
         int j;
         int k;
 
-        float ppzx;
-        float ppyx;
-        float ppzz;
+        float ppx;
+        float ppy;
+        float ppz;
         Vector3 pos;
         Object obj = null;
 
@@ -1267,9 +1267,9 @@ public class MakeCube : MonoBehaviour {
                     if (childCubeObjLoc[i, j, k] == 64) DefCheckx = 1;
                     if (DefCheckx < 0) continue;
 
-                    ppzx = CalcLocPointX(i, k, DefCheckx);
-                    ppyx = CalcLocPointY(j);
-                    ppzz = CalcLocPointZ(k);
+                    ppx = CalcLocPointX(i, k, DefCheckx);
+                    ppy = CalcLocPointY(j);
+                    ppz = CalcLocPointZ(k);
                     tempx = TabDefBuf[loc];
 
                     string strix = string.Empty;
@@ -1297,7 +1297,7 @@ public class MakeCube : MonoBehaviour {
                             }
                         }
                     }
-                    pos = new Vector3(ppzx, ppyx, ppzz);
+                    pos = new Vector3(ppx, ppy, ppz);
                     obj = Resources.Load("MjBox/" + strix);
 
                     // Tiles are spawned turned 180° about Y. The shared rotation is reset
@@ -1326,16 +1326,16 @@ public class MakeCube : MonoBehaviour {
     /// shown.
     /// </summary>
     private void CreateMaskCube() {
-        float ppzx;
-        float ppyx;
-        float ppzz;
+        float ppx;
+        float ppy;
+        float ppz;
         Vector3 pos;
 
 
-        ppzx = CalcLocPointX(0, 0, 0);
-        ppyx = CalcLocPointY(0);
-        ppzz = CalcLocPointZ(0);
-        pos = new Vector3(ppzx, ppyx, ppzz);
+        ppx = CalcLocPointX(0, 0, 0);
+        ppy = CalcLocPointY(0);
+        ppz = CalcLocPointZ(0);
+        pos = new Vector3(ppx, ppy, ppz);
         Object obj = null;
         obj = Resources.Load("MjBox/MjboxMask");
 
@@ -1344,10 +1344,10 @@ public class MakeCube : MonoBehaviour {
         quatAng.eulerAngles = new Vector3(0, 0, 0);
         childCubeMask0.name = "MJMask0";
         childCubeMask0.SetActive(false);
-        ppzx = CalcLocPointX(0, 0, 0);
-        ppyx = CalcLocPointY(0) ;
-        ppzz = CalcLocPointZ(0);
-        pos = new Vector3(ppzx, ppyx, ppzz);
+        ppx = CalcLocPointX(0, 0, 0);
+        ppy = CalcLocPointY(0) ;
+        ppz = CalcLocPointZ(0);
+        pos = new Vector3(ppx, ppy, ppz);
         quatAng.eulerAngles = new Vector3(0, 0, 0);
         childCubeMask1 = Instantiate(obj, pos, quatAng) as GameObject;
         quatAng.eulerAngles = new Vector3(0, 0, 0);
@@ -1372,17 +1372,17 @@ public class MakeCube : MonoBehaviour {
         childCubeMask1.SetActive(false);
     }
 
-    GameObject SeledExp;
+    GameObject SelectedExp;
     /// <summary>
     /// Placed one layer step in front of the tile. Only one instance exists at a time.
     /// </summary>
     private void CreateExp(Vector3 pos) {
         pos.z -= (MasterStepZ * 1);
-        if (SeledExp != null) {
-            Destroy(SeledExp);
+        if (SelectedExp != null) {
+            Destroy(SelectedExp);
         }
         Object obj = Resources.Load("Playing/MyShockwave");
-        SeledExp = Instantiate(obj, pos, quatAng) as GameObject;
+        SelectedExp = Instantiate(obj, pos, quatAng) as GameObject;
     }
     /// <summary>
     /// Reshuffles the tiles in place. Object indices and types are permuted together over the
@@ -1445,11 +1445,11 @@ public class MakeCube : MonoBehaviour {
                     int kj = 0;
                     if (childCubeObjLoc[rex, rey, rez] == 64) kj = 1;
 
-                    loy = CalcLocPointX(rex, rez, kj);
-                    lox = CalcLocPointY(rey);
+                    lox = CalcLocPointX(rex, rez, kj);
+                    loy = CalcLocPointY(rey);
                     loz = CalcLocPointZ(rez);
 
-                    pos = new Vector3(loy, lox, loz);
+                    pos = new Vector3(lox, loy, loz);
                     // The current position becomes the start point, and the distance to the new
                     // cell is stored so MoveRandom can slide every tile in the same time.
                     childCubeObjOrgPos[rex, rey, rez] = childCubeObj[i].transform.position;
@@ -1487,11 +1487,11 @@ public class MakeCube : MonoBehaviour {
 
                     int kj = 0;
                     if (childCubeObjLoc[rex, rey, rez] == 64) kj = 1;
-                    loz = CalcLocPointX(rex, rez, kj);
+                    lox = CalcLocPointX(rex, rez, kj);
                     loy = CalcLocPointY(rey);
-                    lox = CalcLocPointZ(rez);
+                    loz = CalcLocPointZ(rez);
 
-                    pos = new Vector3(loz, loy, lox);
+                    pos = new Vector3(lox, loy, loz);
 
                     if (childCubeObj[i].transform.position == pos) {
                         childCubeObjOrgPos[rex, rey, rez] = pos;
@@ -1523,11 +1523,11 @@ public class MakeCube : MonoBehaviour {
     /// cell among the first 20 neighbour offsets of `xy`, inside columns and rows 1 and up. Only
     /// that tile moves; if no offset is open, nothing moves. Always returns 1.
     /// </summary>
-    private int CaleZAmount() {	
+    private int MoveLoneTileToOpenCell() {	
         int j,k;
-        float ppzx;
-        float ppyx;
-        float ppzz;
+        float ppx;
+        float ppy;
+        float ppz;
         Vector3 pos;
         int[,] xy = new int[,] { { 0, 0 }, { 1, 0 }, { -1, 0 }, { 0, 1 }, { 0, -1 }, { 2, 0 }, { -2, 0 }, { 0, 2 }, { 0, -2 }, 
                                  { 1,  1 }, {-1,  1 }, { -1, 1 }, { -1,-1 }, { 2, 2 }, { -2, 2 }, { -2, 2 }, { -2, -2 }, { 3, 0 },
@@ -1549,11 +1549,11 @@ public class MakeCube : MonoBehaviour {
                 // counted only once.
                 childCubeObjIdx[SelectOneOnlyX, SelectOneOnlyY, k] = -1;
 
-                ppzx = CalcLocPointX(dj, 0, 0);
-                ppyx = CalcLocPointY(dk);
-                ppzz = CalcLocPointZ(0);
+                ppx = CalcLocPointX(dj, 0, 0);
+                ppy = CalcLocPointY(dk);
+                ppz = CalcLocPointZ(0);
 
-                pos = new Vector3(ppzx, ppyx, ppzz);
+                pos = new Vector3(ppx, ppy, ppz);
                 int tmp = childCubeObjIdx[dj, dk, 0];
                 childCubeObjOrgPos[dj, dk, 0] = childCubeObj[tmp].transform.position;
                 childCubeObjDistance[dj, dk, 0] = Vector3.Distance(childCubeObjOrgPos[dj, dk, 0], pos);
@@ -1581,17 +1581,17 @@ public class MakeCube : MonoBehaviour {
         if (childCubeHint0 != null) Destroy(childCubeHint0);
         Vector3 pos;
         int i;
-        float ppzx;
-        float ppyx;
-        float ppzz;
+        float ppx;
+        float ppy;
+        float ppz;
         Object obj;
         i = 0;
         // '@' cells use the half-step offset, the same rule CreateCube applies.
         if (childCubeObjLoc[enPairHitX1, enPairHitY1, enPairHitZ1] == 64) i = 1;
-        ppzx = CalcLocPointX(enPairHitX1, enPairHitZ1, i);
-        ppyx = CalcLocPointY(enPairHitY1);
-        ppzz = CalcLocPointZ(enPairHitZ1);
-        pos = new Vector3(ppzx, ppyx, ppzz);
+        ppx = CalcLocPointX(enPairHitX1, enPairHitZ1, i);
+        ppy = CalcLocPointY(enPairHitY1);
+        ppz = CalcLocPointZ(enPairHitZ1);
+        pos = new Vector3(ppx, ppy, ppz);
         obj = Resources.Load("MjBox/MjboxHint");
 
         quatAng.eulerAngles = new Vector3(0, 180, 0);
@@ -1601,10 +1601,10 @@ public class MakeCube : MonoBehaviour {
         if (childCubeHint1 != null) Destroy(childCubeHint1);
         i = 0;
         if (childCubeObjLoc[enPairHitX2, enPairHitY2, enPairHitZ2] == 64) i = 1;
-        ppzx = CalcLocPointX(enPairHitX2, enPairHitZ2, i);
-        ppyx = CalcLocPointY(enPairHitY2);
-        ppzz = CalcLocPointZ(enPairHitZ2);
-        pos = new Vector3(ppzx, ppyx, ppzz);
+        ppx = CalcLocPointX(enPairHitX2, enPairHitZ2, i);
+        ppy = CalcLocPointY(enPairHitY2);
+        ppz = CalcLocPointZ(enPairHitZ2);
+        pos = new Vector3(ppx, ppy, ppz);
         quatAng.eulerAngles = new Vector3(0, 180, 0);
         childCubeHint1 = Instantiate(obj, pos, quatAng) as GameObject;
         quatAng.eulerAngles = new Vector3(0, 0, 0);
@@ -1613,7 +1613,7 @@ public class MakeCube : MonoBehaviour {
         HideMaskCube1(0);
 
         // Showing a hint cancels any selection in progress.
-        SeledCount = 0;
+        SelectedCount = 0;
         ShowHintTime = 10.5f;
         BusyTime = 0.35f;
     }
@@ -1635,7 +1635,7 @@ public class MakeCube : MonoBehaviour {
 
         HideMaskCube0(0);
         HideMaskCube1(0);
-        SeledCount = 0;
+        SelectedCount = 0;
         if (childCubeHint0 != null) Destroy(childCubeHint0);
         if (childCubeHint1 != null) Destroy(childCubeHint1);
     }
@@ -1644,11 +1644,11 @@ public class MakeCube : MonoBehaviour {
     /// Number of tiles currently selected, either 0 or 1. It is briefly 2 while a matched pair is
     /// being removed.
     /// </summary>
-    public static int SeledCount = 0;
-    string SeledName0;
-    string SeledName1;
-    Vector3 SeledPos0;
-    Vector3 SeledPos1;
+    public static int SelectedCount = 0;
+    string SelectedName0;
+    string SelectedName1;
+    Vector3 SelectedPos0;
+    Vector3 SelectedPos1;
 
     float MaskCanbeSelectTime = 0;
     int SelThemes = 0;
@@ -1684,7 +1684,7 @@ public class MakeCube : MonoBehaviour {
     /// <summary>
     /// Marks every tile that is free on its own (selc = 0) in childCubeObjEnChk and clears the pair
     /// flags. Returns how many are free. The last free tile found is kept in SelectOneOnly for
-    /// CaleZAmount.
+    /// MoveLoneTileToOpenCell.
     /// </summary>
     int MaskCanbeSelect() {         // 至少要有兩隻以上可連動
         int counts = 0;
@@ -1693,7 +1693,7 @@ public class MakeCube : MonoBehaviour {
             for (rey = 0; rey < DefMaxY; rey++) {
                 for (rex = 0; rex < DefMaxX; rex++) {
                     childCubeObjEnChk[rex, rey, rez] = 0;
-                    childCubeObjTempB[rex, rey, rez] = 0;
+                    childCubeObjPaired[rex, rey, rez] = 0;
                 }
             }
         }
@@ -1816,12 +1816,12 @@ public class MakeCube : MonoBehaviour {
             for (rey = 1; rey < DefMaxY; rey++) {
                 for (rex = 1; rex < DefMaxX; rex++) {
                     if (rex == selx && rey == sely && rez == selz) continue;
-                    if (childCubeObjTempB[rex, rey, rez] == 1) continue;
+                    if (childCubeObjPaired[rex, rey, rez] == 1) continue;
                     if (childCubeObjEnChk[rex, rey, rez] == 0) continue;
                     if (childCubeObjIdx[rex, rey, rez] <= 0) continue;
                     if (childCubeObjType[rex, rey, rez] == childCubeObjType[selx, sely, selz]) {
-                        childCubeObjTempB[rex, rey, rez] = 1;
-                        childCubeObjTempB[selx, sely, selz] = 1;
+                        childCubeObjPaired[rex, rey, rez] = 1;
+                        childCubeObjPaired[selx, sely, selz] = 1;
                         enPairHitX1 = rex;
                         enPairHitY1 = rey;
                         enPairHitZ1 = rez;
@@ -1856,7 +1856,7 @@ public class MakeCube : MonoBehaviour {
                 for (rex = 1; rex < DefMaxX; rex++) {
                     if (childCubeObjIdx[rex, rey, rez] <= 0) continue;
                     if (childCubeObjEnChk[rex, rey, rez] == 0) continue;
-                    if (childCubeObjTempB[rex, rey, rez] == 1) continue;
+                    if (childCubeObjPaired[rex, rey, rez] == 1) continue;
                     testcnt++;
                     bool flow = CheckGroupEnPair(rex, rey, rez);
                     if (flow == true) {
@@ -1864,7 +1864,7 @@ public class MakeCube : MonoBehaviour {
                     } else {                    // 創造連動條件
                         flow = CheckNeiCanbeSelect1(rex, rey, rez);
                         if (flow == true) {
-                            childCubeObjTempB[rex, rey, rez] = 1;
+                            childCubeObjPaired[rex, rey, rez] = 1;
                             counts++;
                         }
                     }
@@ -1882,8 +1882,8 @@ public class MakeCube : MonoBehaviour {
     /// </summary>
     void SeledObject(string str) {
 
-        GameObject seledGameObj = GameObject.Find(str);
-        Vector3 seledpos = seledGameObj.transform.position;
+        GameObject selectedGameObj = GameObject.Find(str);
+        Vector3 selectedpos = selectedGameObj.transform.position;
         // Find runs before the busy check, so the name must match an existing object.
         if (BusyTime > 0.0f) return;
 
@@ -1893,7 +1893,7 @@ public class MakeCube : MonoBehaviour {
         GetTouchedIndexXY(str);                         // 解讀物件點的位置
         bool flow;
 
-        flow = CheckOneCanbeSelect(TouchLocXR, TouchLocYR, TouchLocZR, SeledCount);
+        flow = CheckOneCanbeSelect(TouchLocXR, TouchLocYR, TouchLocZR, SelectedCount);
 
         if (flow == true) {
             if (ShowHintTime > 0.3f)
@@ -1904,19 +1904,19 @@ public class MakeCube : MonoBehaviour {
 
 
         bool over = false;
-        if (SeledCount == 1) {
+        if (SelectedCount == 1) {
             // Clicking the same tile again leaves the selection unchanged.
-            if (SeledName0 == str) return;          // 重複以同一物件清除
+            if (SelectedName0 == str) return;          // 重複以同一物件清除
             TouchLocX1 = TouchLocXR;
             TouchLocY1 = TouchLocYR;
             TouchLocZ1 = TouchLocZR;
             if (childCubeObjType[TouchLocX0, TouchLocY0, TouchLocZ0] != childCubeObjType[TouchLocX1, TouchLocY1, TouchLocZ1])
                 over = true;
             else {
-                CreateExp(seledpos);
-                SeledPos1 = seledpos;
-                SeledName1 = str;
-                SeledCount++;
+                CreateExp(selectedpos);
+                SelectedPos1 = selectedpos;
+                SelectedName1 = str;
+                SelectedCount++;
                 // Every removal takes exactly two tiles, so the count reaches 0 only when the
                 // layout had an even number of tiles.
                 CardAmount -= 2;
@@ -1935,7 +1935,7 @@ public class MakeCube : MonoBehaviour {
                     enPairAmount = 0;
                     HideMaskCube0(0);
                     HideMaskCube1(0);
-                    SeledCount = 0;
+                    SelectedCount = 0;
                     BusyTime = 2.0f;
                     // The level end is signalled through FinalFlag 0.5 s later, after the removal
                     // animation has started.
@@ -1948,22 +1948,22 @@ public class MakeCube : MonoBehaviour {
                 MaskCanbeSelectTime = 0.01f;                     // Delay 一段時間
                 HideMaskCube0(0);
                 HideMaskCube1(0);
-                SeledCount = 0;
+                SelectedCount = 0;
                 return;
             }
         }
 
-        if (SeledCount == 0) over = true;
+        if (SelectedCount == 0) over = true;
 
         if (over) {
-            CreateExp(seledpos);
+            CreateExp(selectedpos);
             TouchLocX0 = TouchLocXR;
             TouchLocY0 = TouchLocYR;
             TouchLocZ0 = TouchLocZR;
-            SeledName0 = str;
-            SeledPos0 = seledpos;
-            SeledCount = 1;
-            ShowMaskCube0(seledpos);
+            SelectedName0 = str;
+            SelectedPos0 = selectedpos;
+            SelectedCount = 1;
+            ShowMaskCube0(selectedpos);
             HideMaskCube1(0);
 
         }
@@ -1978,45 +1978,45 @@ public class MakeCube : MonoBehaviour {
         int j = str.IndexOf(':', i + 1);
         int k = str.IndexOf(':', j + 1);
         int l = str.IndexOf(':', k + 1);
-        int TouchedTypeR;
+        int TouchedIndexR;
 
         as1 = str.Substring(0, i);
         as1 = str.Substring(i + 1);
-        int rax;
+        int rai;
         int ra0;
         int ra1;
-        rax= as1[0] - 0x30;
+        rai= as1[0] - 0x30;
         ra0 = as1[1] - 0x30;
         ra1 = as1[2] - 0x30;
-        if (ra0 >= 0 && ra0 <= 9) rax = rax * 10 + ra0;
-        if (ra1 >= 0 && ra1 <= 9) rax = rax * 10 + ra1;
-        TouchedTypeR = rax;
+        if (ra0 >= 0 && ra0 <= 9) rai = rai * 10 + ra0;
+        if (ra1 >= 0 && ra1 <= 9) rai = rai * 10 + ra1;
+        TouchedIndexR = rai;
 
         as1 = str.Substring(j + 1);
+        int rax;
+        ra0 = as1[0] - 0x30;
+        ra1 = as1[1] - 0x30;
+        rax = ra0;
+        if (ra1 >= 0 && ra1 <= 9) rax = rax * 10 + ra1;
+        TouchLocXR = rax;
+
+        as1 = str.Substring(k + 1);
         int ray;
         ra0 = as1[0] - 0x30;
         ra1 = as1[1] - 0x30;
         ray = ra0;
         if (ra1 >= 0 && ra1 <= 9) ray = ray * 10 + ra1;
-        TouchLocXR = ray;
-
-        as1 = str.Substring(k + 1);
-        int raz;
-        ra0 = as1[0] - 0x30;
-        ra1 = as1[1] - 0x30;
-        raz = ra0;
-        if (ra1 >= 0 && ra1 <= 9) raz = raz * 10 + ra1;
-        TouchLocYR = raz;
+        TouchLocYR = ray;
 
         as1 = str.Substring(l + 1);
-        int raf;
+        int raz;
         ra0 = as1[0] - 0x30;
-        raf = ra0;
+        raz = ra0;
         if (as1.Length > 1) {
             ra1 = as1[1] - 0x30;
-            if (ra1 >= 0 && ra1 <= 9) raf = raf * 10 + ra1;
+            if (ra1 >= 0 && ra1 <= 9) raz = raz * 10 + ra1;
         }
-        TouchLocZR = raf;
+        TouchLocZR = raz;
     }
 
     bool ChooseFlowerFlag;
