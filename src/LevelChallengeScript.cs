@@ -23,10 +23,10 @@ public class LevelChallengeScript : MonoBehaviour {
     private float ButtonScale = 0.15f;
     private float DevScale = 1.0f;
     private float Scale2 = 1.0f;
-    private float GuiBallWidth;
-    private float GuiBallHeight;
-    private float GuiBallStepX;
-    private float GuiBallStepY;
+    private float GuiFrameWidth;
+    private float GuiFrameHeight;
+    private float GuiFrameStepX;
+    private float GuiFrameStepY;
 
     private float GuiHomeStartX;
     private float GuiHomeStartY;
@@ -54,7 +54,7 @@ public class LevelChallengeScript : MonoBehaviour {
     private GameObject[,] childNum1Obj;
     private GameObject[,] childNum2Obj;
     private GameObject[,,] childTimeObj;
-    private int[,]      BallID;
+    private int[,]      FrameLevel;
     private float       FrameWidth;
     private float       FrameHeight;
     private int         SelFrameIdxX;
@@ -146,9 +146,9 @@ public class LevelChallengeScript : MonoBehaviour {
         childNum1Obj = new GameObject[DefMaxX, DefMaxY];
         childNum2Obj = new GameObject[DefMaxX, DefMaxY];
         childTimeObj = new GameObject[6, DefMaxX, DefMaxY];
-        // BallID is two larger in each dimension than the tile grid. InitValBall clears one extra
+        // FrameLevel is two larger in each dimension than the tile grid. InitValFrame clears one extra
         // row and column, and GetTouchObjXY treats a value of 0 or less as no tile.
-        BallID = new int[DefMaxX+2, DefMaxY+2];
+        FrameLevel = new int[DefMaxX+2, DefMaxY+2];
 		// Holds 501 entries, but ReadRecord fills only indices 0..499. A level index of 500 or
 		// more passed to ShowAUseTime would read the spare slot or run past the end.
 		RecordTime = new float[501];
@@ -170,11 +170,11 @@ public class LevelChallengeScript : MonoBehaviour {
 
         gs_TopText.normal.background = myGUI_TopText;
 
-        GuiBallStepX = Screen.width / 7f;
-        GuiBallStepY = GuiBallStepX * 1.1f;
+        GuiFrameStepX = Screen.width / 7f;
+        GuiFrameStepY = GuiFrameStepX * 1.1f;
 
-        GuiBallWidth = GuiBallStepX * 0.95f;
-        GuiBallHeight = GuiBallStepX * 0.95f;
+        GuiFrameWidth = GuiFrameStepX * 0.95f;
+        GuiFrameHeight = GuiFrameStepX * 0.95f;
 
         GuiHomeWidth = Screen.width / 9.5f;
         GuiHomeHeight = Screen.width / 9.5f;
@@ -286,9 +286,9 @@ public class LevelChallengeScript : MonoBehaviour {
                 GameOverFlag = 0;
                 TouchCount = 1;
                 ShowNameAndArrow(SelPage);
-                InitValBall(SelPage);
-                InitPutBall(SelPage);
-                ShowAllBall(true);
+                InitValFrame(SelPage);
+                InitPutFrame(SelPage);
+                ShowAllFrame(true);
                 MainPage = 1;
                 StepCount = 0.1f;
                 RunStep++;
@@ -400,25 +400,25 @@ public class LevelChallengeScript : MonoBehaviour {
         {
             // Tile values are 1-based level numbers, so subtracting 1 gives the 0-based level
             // index. That index is compared with RunMaxLevel and saved as SelLevelB.
-            int xxx = BallID[SelFrameIdxX, SelFrameIdxY] - 1;
-            Debug.Log("sel locked ??" + xxx + " " + RunMaxLevel + " " + SelPage);
+            int levelIdx = FrameLevel[SelFrameIdxX, SelFrameIdxY] - 1;
+            Debug.Log("sel locked ??" + levelIdx + " " + RunMaxLevel + " " + SelPage);
             // Tiles on the last page past the level count still carry numbers, so taps on them
             // must be refused here.
-            if (xxx >= DefMaxLevelB)
+            if (levelIdx >= DefMaxLevelB)
             {
                 Debug.Log("sel Out Range!");
                 return;
             }
             // RunMaxLevel is the highest unlocked 0-based index, so that level itself is playable.
             // Only indices above it are locked.
-            if (xxx > RunMaxLevel)
+            if (levelIdx > RunMaxLevel)
             {
                 Debug.Log("sel locked!");
                 return;
             }
             SelThemes = 0;
-            Debug.Log("tap " + BallID[SelFrameIdxX, SelFrameIdxY]);
-            SelLevel = BallID[SelFrameIdxX, SelFrameIdxY]-1;
+            Debug.Log("tap " + FrameLevel[SelFrameIdxX, SelFrameIdxY]);
+            SelLevel = FrameLevel[SelFrameIdxX, SelFrameIdxY]-1;
             MenuScript.SelLevelB = SelLevel;
             MenuScript.SelThemes = 0;
             Application.LoadLevel("MainGame");
@@ -525,7 +525,7 @@ public class LevelChallengeScript : MonoBehaviour {
         }
     }
 
-    void InitValBall(int rep){
+    void InitValFrame(int rep){
         int rex;
         int rey;
         int[] pref = new int[1500];
@@ -534,7 +534,7 @@ public class LevelChallengeScript : MonoBehaviour {
         {
             for (rex = 0; rex < DefMaxX+1 ; rex++)
             {
-                BallID[rex, rey] = 0;
+                FrameLevel[rex, rey] = 0;
             }
         }
 
@@ -553,44 +553,44 @@ public class LevelChallengeScript : MonoBehaviour {
         {
             for (rex = 0; rex < DefMaxX; rex++)
             {
-                BallID[rex, rey] = pref[nn];
+                FrameLevel[rex, rey] = pref[nn];
                 nn++;
             }
         }
     }
 
-    void InitPutBall(int rep){
+    void InitPutFrame(int rep){
         int rex;
         int rey;
         int vid;
         int rpx = rep/2;
         int maxX = RunMaxLevel;
 
-        Debug.Log("InitPutBall "+maxX+" "+DefMaxLevelB);
+        Debug.Log("InitPutFrame "+maxX+" "+DefMaxLevelB);
 
         for (rex = 0; rex < DefMaxX; rex++)
         {
             for (rey = 0; rey < DefMaxY; rey++)
             {
-                vid = BallID[rex, rey] - 1;
+                vid = FrameLevel[rex, rey] - 1;
                 // A tile numbered 0 ends the whole build and leaves the remaining tiles unchanged.
-                // On a page that InitValBall filled, this never happens.
+                // On a page that InitValFrame filled, this never happens.
                 if (vid < 0) { return; }
-                Debug.Log("InitPutBall " + vid + ">> "+DefMaxLevelB);
+                Debug.Log("InitPutFrame " + vid + ">> "+DefMaxLevelB);
                 if (vid <= maxX)
                 {
-                    PutABall(rex, rey, BallID[rex, rey], true);
+                    PutAFrame(rex, rey, FrameLevel[rex, rey], true);
                     // Unlocked tiles beyond the level count get a frame only, with no time and no
                     // digits.
                     if (vid >= DefMaxLevelB) {
-                        ShowAUseTime(rex, rey, rep, BallID[rex, rey], false);
+                        ShowAUseTime(rex, rey, rep, FrameLevel[rex, rey], false);
                     }  else{
-                        ShowAUseTime(rex, rey, rep, BallID[rex, rey], true);
+                        ShowAUseTime(rex, rey, rep, FrameLevel[rex, rey], true);
                     }
                 }
                 else
                 {
-                    PutABall(rex, rey, BallID[rex, rey], false);
+                    PutAFrame(rex, rey, FrameLevel[rex, rey], false);
                     if (vid >= DefMaxLevelB) {
                         ShowALock(rex,rey,false);
                     }else{
@@ -602,11 +602,11 @@ public class LevelChallengeScript : MonoBehaviour {
         LastCount = 20;
     }
 
-    void PutABall(int rex,int rey,int val,bool flag){
+    void PutAFrame(int rex,int rey,int val,bool flag){
 
         float x;
         float y;
-        int vid = BallID[rex, rey];
+        int vid = FrameLevel[rex, rey];
         
         x = CalcPosX(rex);
         y = CalcPosY(rey);
@@ -620,11 +620,11 @@ public class LevelChallengeScript : MonoBehaviour {
         spp = "Level/fr__blue";
         Object pref = Resources.Load(spp);
 
-        Vector3 posBall = new Vector3(x, y, -2.9f);
+        Vector3 posFrame = new Vector3(x, y, -2.9f);
 
         float wa = 0.5f;
 
-        childFrameObj[rex, rey] = Instantiate(pref, posBall, quatAng) as GameObject;
+        childFrameObj[rex, rey] = Instantiate(pref, posFrame, quatAng) as GameObject;
         Vector4 tmp = new Vector4(0, 0, 0, 0);
         tmp = childFrameObj[rex, rey].GetComponent<Renderer>().material.color;
         tmp.w = wa;
@@ -731,7 +731,7 @@ public class LevelChallengeScript : MonoBehaviour {
         }
     }
 
-    void ShowAllBall(bool flag){
+    void ShowAllFrame(bool flag){
         int rex;
         int rey;
         float posz;
@@ -842,7 +842,7 @@ public class LevelChallengeScript : MonoBehaviour {
 
 		float x = CalcPosX(rex);
 		float y = CalcPosY(rey);
-		int vvv;
+		int digit;
 
 		if (childTimeObj[0,rex,rey] != null) { Destroy(childTimeObj[0,rex,rey]); }
 		if (childTimeObj[1,rex,rey] != null) { Destroy(childTimeObj[1,rex,rey]); }
@@ -866,21 +866,21 @@ public class LevelChallengeScript : MonoBehaviour {
 		int ss = (int)(utime % 60);
 		// Formats minutes:seconds, for example 125.7 s becomes "02:05". The loop reads exactly
 		// five characters, so 100 minutes or more drops the last digit.
-		string asd = string.Format ("{0:D2}:{1:D2}", ff, ss);
+		string strTime = string.Format ("{0:D2}:{1:D2}", ff, ss);
 		// Subtracting 48, the ASCII code of '0', turns a digit character into its value for the
 		// sprite name.
-		vvv = asd [0] - 48;
+		digit = strTime [0] - 48;
 		string sss;
 
 		x -= 0.3f;
 		y -= 0.2f;
 		for(ss=0;ss<5;ss++){
 
-			if (asd [ss] == ':') {
+			if (strTime [ss] == ':') {
 				sss = "NumW/num_colon";
 			} else {
-				vvv = asd [ss] - 48;
-				sss = "NumW/num_" + vvv;
+				digit = strTime [ss] - 48;
+				sss = "NumW/num_" + digit;
 			}
 			Vector3 pos0 = new Vector3 (x, y, -2.92f);
 			Object pref = Resources.Load (sss);
@@ -959,7 +959,7 @@ public class LevelChallengeScript : MonoBehaviour {
             {
                 // Tiles are tested before the buttons, so a tile overlapping a button takes the
                 // tap. Empty slots, with a value of 0 or less, are skipped.
-                if (BallID[rex, rey] <= 0) { continue; }
+                if (FrameLevel[rex, rey] <= 0) { continue; }
                 posx = CalcPosX(rex);
                 posy = CalcPosY(rey);
                 if (thx < posx - w) { continue; }
