@@ -1275,14 +1275,14 @@ public class MakeCube : MonoBehaviour {
                     string strix = string.Empty;
                     if (SelThemes == 0) {
                         if (ChooseFlowerFlag == false) {
-                            for (cfx = 0; cfx < 34; cfx++) {
+                            for (cfx = 0; cfx < TabDefName.Length; cfx++) {
                                 if (TabDefInit[cfx] == tempx) {
                                     strix = TabDefName[cfx];
                                     break;
                                 }
                             }
                         } else {
-                            for (cfx = 0; cfx < 42; cfx++) {
+                            for (cfx = 0; cfx < TabDefName1.Length; cfx++) {
                                 if (TabDefInit1[cfx] == tempx) {
                                     strix = TabDefName1[cfx];
                                     break;
@@ -1290,7 +1290,7 @@ public class MakeCube : MonoBehaviour {
                             }
                         }
                     } else {
-                        for (cfx = 0; cfx < 42; cfx++) {
+                        for (cfx = 0; cfx < TabDefName1.Length; cfx++) {
                             if (TabDefInit1[cfx] == tempx) {
                                 strix = TabDefName1[cfx];
                                 break;

@@ -140,12 +140,12 @@ public class MenuAniProc : MonoBehaviour {
 					// Pushes sval past the loop bound so the for loop ends after this char.
 					sval=99999;	//exit z
 					break;
-				case '#':	//StartTurn
+				case '#':
 					childCubeObjLoc[getMaxX_tmp,getMaxY_tmp,getMaxZ_tmp]=getc;
 					CardDefAmount++;
 					getMaxX_tmp++;
 					break;
-				case '@':	//EndTurn
+				case '@':
 					childCubeObjLoc[getMaxX_tmp,getMaxY_tmp,getMaxZ_tmp]=getc;
 					CardDefAmount++;
 					getMaxX_tmp++;
@@ -199,7 +199,7 @@ public class MenuAniProc : MonoBehaviour {
 		float locX,locY,locZ;
 		Vector3 position;		
 		UnityEngine.Object cActObj = null;
-		int gA;
+		int face;
 		int k=0;
 				k=0;
 				for(z=0;z<DefMaxZ;z++){	//z
@@ -220,9 +220,9 @@ public class MenuAniProc : MonoBehaviour {
 	
 						// Random.Range with ints excludes the max, so 0..33 covers all 34 tile
 						// names.
-						gA=UnityEngine.Random.Range(0,34);
+						face=UnityEngine.Random.Range(0,TabDefName.Length);
 						position = new Vector3(locX, locY, locZ);
-						cActObj = Resources.Load("MjBox/"+TabDefName[gA]);
+						cActObj = Resources.Load("MjBox/"+TabDefName[face]);
 							
 						position = position+TarPos;
 						quatAng.eulerAngles = new Vector3(0, 0, 0);

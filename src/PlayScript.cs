@@ -60,7 +60,7 @@ public class PlayScript : MonoBehaviour {
     private Touch ScrTouch0;
     private Touch ScrTouch1;
 
-    private float ScrTouchDistanceo;
+    private float initialFingersDistance;
     private Touch ScrTouchDistance;
 
     private Vector3 initialTouch0Position = new Vector3(0f, 0f, 0f);
@@ -74,8 +74,8 @@ public class PlayScript : MonoBehaviour {
 
     private bool OneTouchFlag;
 
-    private float cvalx;
-    private float cvaly;
+    private float panThresholdX;
+    private float panThresholdY;
     private float CamRotScale;
 
     private float RotRepeatTime;
@@ -203,9 +203,9 @@ public class PlayScript : MonoBehaviour {
         // start sequence sets this to -1 in step 1006. The level builds and the camera turns
         // during that time without a stray tap selecting a tile.
         CheckTouchTime1 = 3f;
-        // 0x3e8 is 1000, the first case of the start sequence in Update. Setting it to 0 instead
+        // 1000 is the first case of the start sequence in Update. Setting it to 0 instead
         // would run cases 0 and 1 and then stop, since no case handles 2.
-        RunStep = 0x3e8;
+        RunStep = 1000;
 
     }
 	
@@ -528,10 +528,10 @@ public class PlayScript : MonoBehaviour {
                 initialMidPointScreen = (ScrTouch0.position + ScrTouch1.position) / 2;
                 //-------------------------------
                 //Start finger distance 
-                ScrTouchDistanceo = Vector3.Distance(initialTouch0Position, initialTouch1Position);
+                initialFingersDistance = Vector3.Distance(initialTouch0Position, initialTouch1Position);
                 ScrZoom = true;
-                cvalx = 1.5f;
-                cvaly = 1.5f;
+                panThresholdX = 1.5f;
+                panThresholdY = 1.5f;
             }
             else
             {
@@ -541,45 +541,45 @@ public class PlayScript : MonoBehaviour {
                 float difY0 = ScrTouch0.position.y - initialTouch0Position.y;
                 float difY1 = ScrTouch1.position.y - initialTouch1Position.y;
                 //Move 
-                if (difY0 > cvaly && difY1 > cvaly)
+                if (difY0 > panThresholdY && difY1 > panThresholdY)
                 {
                     CamManager.SendMessage("CamMoveY", 1.5f, SendMessageOptions.DontRequireReceiver);
                     initialTouch0Position = ScrTouch0.position;
                     initialTouch1Position = ScrTouch1.position;
                     initialMidPointScreen = (ScrTouch0.position + ScrTouch1.position) / 2;
-                    ScrTouchDistanceo = Vector3.Distance(initialTouch0Position, initialTouch1Position);
-                    cvaly = 0.1f;
-                    cvalx = 1.5f;
+                    initialFingersDistance = Vector3.Distance(initialTouch0Position, initialTouch1Position);
+                    panThresholdY = 0.1f;
+                    panThresholdX = 1.5f;
                 }
-                else if (difY0 < -cvaly && difY1 < -cvaly)
+                else if (difY0 < -panThresholdY && difY1 < -panThresholdY)
                 {
                     CamManager.SendMessage("CamMoveY", -1.5f, SendMessageOptions.DontRequireReceiver);
                     initialTouch0Position = ScrTouch0.position;
                     initialTouch1Position = ScrTouch1.position;
                     initialMidPointScreen = (ScrTouch0.position + ScrTouch1.position) / 2;
-                    ScrTouchDistanceo = Vector3.Distance(initialTouch0Position, initialTouch1Position);
-                    cvaly = 0.1f;
-                    cvalx = 1.5f;
+                    initialFingersDistance = Vector3.Distance(initialTouch0Position, initialTouch1Position);
+                    panThresholdY = 0.1f;
+                    panThresholdX = 1.5f;
                 }
-                else if (difX0 > cvalx && difX1 > cvalx)
+                else if (difX0 > panThresholdX && difX1 > panThresholdX)
                 {
                     CamManager.SendMessage("CamMoveX", 2, SendMessageOptions.DontRequireReceiver);
                     initialTouch0Position = ScrTouch0.position;
                     initialTouch1Position = ScrTouch1.position;
                     initialMidPointScreen = (ScrTouch0.position + ScrTouch1.position) / 2;
-                    ScrTouchDistanceo = Vector3.Distance(initialTouch0Position, initialTouch1Position);
-                    cvalx = 0.2f;
-                    cvaly = 1.5f;
+                    initialFingersDistance = Vector3.Distance(initialTouch0Position, initialTouch1Position);
+                    panThresholdX = 0.2f;
+                    panThresholdY = 1.5f;
                 }
-                else if (difX0 < -cvalx && difX1 < -cvalx)
+                else if (difX0 < -panThresholdX && difX1 < -panThresholdX)
                 {
                     CamManager.SendMessage("CamMoveX", -2, SendMessageOptions.DontRequireReceiver);
                     initialTouch0Position = ScrTouch0.position;
                     initialTouch1Position = ScrTouch1.position;
                     initialMidPointScreen = (ScrTouch0.position + ScrTouch1.position) / 2;
-                    ScrTouchDistanceo = Vector3.Distance(initialTouch0Position, initialTouch1Position);
-                    cvalx = 0.2f;
-                    cvaly = 1.5f;
+                    initialFingersDistance = Vector3.Distance(initialTouch0Position, initialTouch1Position);
+                    panThresholdX = 0.2f;
+                    panThresholdY = 1.5f;
                 }
                  //--------------------------------
                 else
@@ -588,7 +588,7 @@ public class PlayScript : MonoBehaviour {
                     // by 1.5, and anything of 1.75 or less in magnitude is ignored. For example,
                     // fingers 1 px further apart give 1.5, which is no zoom.
                     float currentFingersDistance = (Vector3.Distance(ScrTouch0.position, ScrTouch1.position));
-                    float zoomAmount = currentFingersDistance - ScrTouchDistanceo;
+                    float zoomAmount = currentFingersDistance - initialFingersDistance;
                     //-------------------------------
                     zoomAmount *= 1.5f;
                     float ss = 1.75f;
@@ -597,13 +597,13 @@ public class PlayScript : MonoBehaviour {
                         CamManager.SendMessage("CamZoom", zoomAmount, SendMessageOptions.DontRequireReceiver);
                         // Baselines are reset after each zoom step, so zoom is incremental per
                         // step and not measured from the gesture start.
-                        ScrTouchDistanceo = currentFingersDistance;
+                        initialFingersDistance = currentFingersDistance;
                         initialTouch0Position = ScrTouch0.position;
                         initialTouch1Position = ScrTouch1.position;
                         initialMidPointScreen = (ScrTouch0.position + ScrTouch1.position) / 2;
                         ScrMove = false;
-                        cvalx = 1.5f;
-                        cvaly = 1f;
+                        panThresholdX = 1.5f;
+                        panThresholdY = 1f;
                     }
                 }
             }
