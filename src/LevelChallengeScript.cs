@@ -146,8 +146,8 @@ public class LevelChallengeScript : MonoBehaviour {
         childNum1Obj = new GameObject[DefMaxX, DefMaxY];
         childNum2Obj = new GameObject[DefMaxX, DefMaxY];
         childTimeObj = new GameObject[6, DefMaxX, DefMaxY];
-        // FrameLevel is two larger in each dimension than the tile grid. InitValFrame clears one extra
-        // row and column, and GetTouchObjXY treats a value of 0 or less as no tile.
+        // FrameLevel is two larger in each dimension than the tile grid. InitValFrame clears one
+        // extra row and column, and GetTouchObjXY treats a value of 0 or less as no tile.
         FrameLevel = new int[DefMaxX+2, DefMaxY+2];
 		// Holds 501 entries, but ReadRecord fills only indices 0..499. A level index of 500 or
 		// more passed to ShowAUseTime would read the spare slot or run past the end.
